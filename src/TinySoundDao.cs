@@ -56,10 +56,11 @@ class TinySoundDao : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs on the WebClient's thread; it only sets a flag that the coroutine polls on the main
-	/// thread.
+	/// Runs on the WebClient's thread; it removes what a failed download left behind and sets a
+	/// flag that the coroutine polls on the main thread.
 	/// </summary>
 	private void OnDownload(object sender, AsyncCompletedEventArgs e) {
+		if (e.Error != null) File.Delete(_Path);
 		_IsReady = true;
 	}
 

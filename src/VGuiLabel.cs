@@ -39,9 +39,9 @@ internal class VGuiLabel
         if (style.alignment == TextAnchor.UpperLeft) {
             // NOP
         } else if (style.alignment == TextAnchor.MiddleLeft) {
-            startLinePosY -= (startRect.height - lineHeight * countOfLines) / 2f;
+            startLinePosY += (startRect.height - lineHeight * countOfLines) / 2f;
         } else if (style.alignment == TextAnchor.LowerLeft) {
-            startLinePosY -= startRect.height - lineHeight * countOfLines;
+            startLinePosY += startRect.height - lineHeight * countOfLines;
         }
 
         // NOTICE overwrite "alignment"
