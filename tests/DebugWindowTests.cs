@@ -47,7 +47,6 @@ public class DebugWindowTests
         Assert.Contains("LoadJson: ", h.debuglog);
         Assert.Contains(h.debuglog, Texts());
 
-        Host.Run(1);
         GUI.Click("info off");
         Host.Run(2);
         Assert.Contains("info on", Texts());
