@@ -10,6 +10,7 @@ public class DownloadTests
     private static TinySoundDao.Response Fetch(string url)
     {
         Host.Reset();
+        File.Delete(Path.Combine(VLDeviceSetting.ContentsCacheFolder, Path.GetFileName(url)));
         TinySoundDao dao = new GameObject("TinySoundDao").AddComponent<TinySoundDao>();
         TinySoundDao.Response r = null;
         dao.OnDownloadComplete += x => r = x;
@@ -25,13 +26,10 @@ public class DownloadTests
     [Fact]
     public void DownloadsASoundToTheCacheAndReportsAMissingOne()
     {
-        string cached = Path.Combine(VLDeviceSetting.ContentsCacheFolder, "se_01.wav");
-        File.Delete(cached);
-
         TinySoundDao.Response r = Fetch("file://" + Path.Combine(AppContext.BaseDirectory, "Resources", "se_01.wav"));
         Assert.False(r.IsError, r.ErrorMessage);
         Assert.Equal("se_01.wav", r.Audio.name);
-        Assert.True(File.Exists(cached));
+        Assert.True(File.Exists(Path.Combine(VLDeviceSetting.ContentsCacheFolder, "se_01.wav")));
 
         r = Fetch("file:///no/such/dir/missing.wav");
         Assert.Equal("NOT DOWNLOAD: " + VLDeviceSetting.ContentsCacheFolder + "/missing.wav", r.ErrorMessage);
