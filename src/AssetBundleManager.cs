@@ -76,14 +76,20 @@ internal class AssetBundleManager {
 			if (item == null) return ;
 
 			WWW		www = new WWW(System.Uri.EscapeUriString( item.Url )) ;
+			// The load ends on the engine's threads; the bundle is only there once it is done.
+			while (!www.isDone) { }
 
 			// エラーがあったら return
-			if (www.assetBundle == null) return ;
+			if (www.assetBundle == null) { www.Dispose() ; return ; }
 
-			// A duplicate package name keeps the bundle already stored and ignores the new one.
+			// A duplicate package name keeps the bundle already stored and unloads the new one.
 			if (_Assets.ContainsKey( item.Package ) == false) {
 				_Assets.Add( item.Package, www.assetBundle ) ;
 			}
+			else {
+				www.assetBundle.Unload( false ) ;
+			}
+			www.Dispose() ;
 			Vapl4.Log.Singleton().Info = "AssetBundleManger.Request(): package=" + item.Package ;
 		}
 		catch (System.Exception ex) {

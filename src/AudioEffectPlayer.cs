@@ -71,12 +71,14 @@ public class AudioEffectPlayer : MonoBehaviour
 	public static AudioEffectPlayer Singleton()
 	{
 		if (_Instance == null){
-			// Prefers a component already in the scene; the fallback constructs it directly, so it
-			// has no GameObject and Start never runs on it.
+			// Prefers a component already in the scene; the fallback adds one, with its AudioSource,
+			// on a new GameObject, and Start runs on it before the next frame.
 			_Instance = FindObjectOfType(typeof(AudioEffectPlayer)) as AudioEffectPlayer ;
 		}
 		if (_Instance == null){
-			_Instance = new AudioEffectPlayer() ;
+			GameObject	go = new GameObject( "AudioEffectPlayer" ) ;
+			go.AddComponent<AudioSource>() ;
+			_Instance = go.AddComponent<AudioEffectPlayer>() ;
 		}
 		return _Instance ;
 	}

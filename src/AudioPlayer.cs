@@ -81,9 +81,10 @@ public class AudioPlayer : MonoBehaviour
 			ActEffect	effect = sound.Search<ActEffect>() as ActEffect ;
             if (effect != null) {
 				// A fade that is already running is not restarted, so repeated fade requests keep
-				// the current volume.
+				// the current volume; a new fade-in starts from silence.
 				if (_Step != StepStatus.FadingIn && effect.Sound == SoundEffectType.FADE_IN){
 					_Step = StepStatus.FadingIn ;
+					_Audio.volume = 0f ;
 				}
 				else if (_Step != StepStatus.FadingOut && effect.Sound == SoundEffectType.FADE_OUT){
 					_Step = StepStatus.FadingOut ;

@@ -57,9 +57,10 @@ class TinySoundDao : MonoBehaviour
 
 	/// <summary>
 	/// Runs on the WebClient's thread; it removes what a failed download left behind and sets a
-	/// flag that the coroutine polls on the main thread.
+	/// flag that the coroutine polls on the main thread. A download that Clear replaced is ignored.
 	/// </summary>
 	private void OnDownload(object sender, AsyncCompletedEventArgs e) {
+		if (sender != _WebClient) return;
 		if (e.Error != null) File.Delete(_Path);
 		_IsReady = true;
 	}
@@ -82,7 +83,7 @@ class TinySoundDao : MonoBehaviour
 
 		_Www = new WWW("file:///" + _Path);
 
-		yield return 0;
+		yield return _Www;
 
 		if (!string.IsNullOrEmpty(_Www.error)) {
 			r.ErrorMessage = _Www.error;
@@ -99,6 +100,14 @@ class TinySoundDao : MonoBehaviour
 
 	public void Clear() {
 		try {
+			// Stops the earlier request: its coroutine, and an unfinished download with what it wrote.
+			StopAllCoroutines();
+			if (_WebClient != null) {
+				_WebClient.CancelAsync();
+				_WebClient.Dispose();
+				if (!_IsReady) File.Delete(_Path);
+				_WebClient = null;
+			}
 			_IsReady = false;
 			_Path = null;
 

@@ -15,16 +15,16 @@ internal class VGuiLabel
 
     public static void Show(Rect startRect, string str, GUIStyle style) {
         if (string.IsNullOrEmpty(str)) return;
-        // A zero width would make countOfLetterInLine zero and the division below throw.
+        // A zero width has no room for any letter.
         if (startRect.width == 0f) return;
 
         float lineHeight = style.fontSize * 1.2f;
         float letterWidth = style.fontSize * 1.0f;
         float startLinePosX = startRect.x;
         float startLinePosY = startRect.y;
-        // A width narrower than one letter still gives zero here, and the division on the next
-        // line then throws. Example: fontSize 20, width 100 gives 5 letters per line.
-        int countOfLetterInLine = (int) (startRect.width / letterWidth);
+        // A width narrower than one letter still holds one letter a line. Example: fontSize 20,
+        // width 100 gives 5 letters per line.
+        int countOfLetterInLine = Math.Max(1, (int) (startRect.width / letterWidth));
         // Line estimate only counts wrapping by length, not explicit newlines; it sizes vertical
         // alignment. Example: 12 chars, 5 per line gives 3 lines.
         int countOfLines = str.Length / countOfLetterInLine + 1;
@@ -64,9 +64,9 @@ internal class VGuiLabel
                           c.ToString(), s2);
                 letterPosX += letterWidth;
 
-                // Wraps only after the pen passes the width, so a line can hold one more letter
-                // than countOfLetterInLine.
-                if (letterPosX > startRect.width) {
+                // Wraps when the next letter would pass the width, so a line holds
+                // countOfLetterInLine letters.
+                if (letterPosX + letterWidth > startRect.width) {
                     letterPosX = 0f;
                     lineCount++;
                 }

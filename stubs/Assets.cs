@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -60,6 +61,9 @@ namespace UnityEngine
             _entries = zip.Entries.Select(e => e.FullName).ToArray();
         }
 
+        // Unloading leaves the bundle destroyed.
+        public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
+
         public Object LoadAsset(string name)
         {
             string entry = _entries.FirstOrDefault(e => Path.ChangeExtension(e, null) == name);
@@ -67,25 +71,30 @@ namespace UnityEngine
         }
     }
 
-    // Takes file URLs ("file://" and an absolute path) only.
+    // Takes file URLs ("file://" and an absolute path) only. As in the engine, the load ends on another
+    // thread some time after the WWW is made; until isDone, error is null and there is no asset.
     public class WWW : IDisposable
     {
         private readonly string _path;
+        private readonly Task _load;
         private AudioClip _clip;
         private AssetBundle _bundle;
 
         public WWW(string url)
         {
             _path = Uri.UnescapeDataString(url.StartsWith("file://") ? url.Substring("file://".Length) : url);
+            _load = Task.Delay(50);
         }
 
-        public string error => File.Exists(_path) ? null : "Couldn't open file " + _path;
+        public bool isDone => _load.IsCompleted;
+
+        public string error => !isDone || File.Exists(_path) ? null : "Couldn't open file " + _path;
 
         public AudioClip audioClip => GetAudioClip(false);
 
-        public AssetBundle assetBundle => _bundle ??= error == null ? new AssetBundle(_path) : null;
+        public AssetBundle assetBundle => _bundle ??= isDone && error == null ? new AssetBundle(_path) : null;
 
-        public AudioClip GetAudioClip(bool threeD) => _clip ??= error == null ? (AudioClip)Resources.Asset(_path) : null;
+        public AudioClip GetAudioClip(bool threeD) => _clip ??= isDone && error == null ? (AudioClip)Resources.Asset(_path) : null;
 
         public void Dispose() { }
     }

@@ -135,7 +135,8 @@ namespace UnityEngine
         internal bool started;
         internal readonly List<IEnumerator> routines = new List<IEnumerator>();
 
-        // Runs the routine to its first yield at once; Host resumes it once a frame.
+        // Runs the routine to its first yield at once; Host resumes it once a frame, or once a WWW
+        // that it yields is done.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine.MoveNext() && gameObject.activeInHierarchy) routines.Add(routine);
@@ -143,6 +144,8 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => routines.Remove(routine);
+
+        public void StopAllCoroutines() => routines.Clear();
 
         public static void print(object message) => Debug.Log(message);
 
@@ -154,7 +157,7 @@ namespace UnityEngine
         {
             foreach (IEnumerator r in routines.ToArray())
             {
-                if (routines.Contains(r) && !r.MoveNext()) routines.Remove(r);
+                if (routines.Contains(r) && r.Current is not WWW { isDone: false } && !r.MoveNext()) routines.Remove(r);
             }
         }
     }

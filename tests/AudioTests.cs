@@ -46,6 +46,11 @@ public class AudioTests
 
         p.Play(null);
         Assert.Equal((null, false), (a.clip, a.isPlaying));
+
+        // A fade-in from full volume starts from silence as well.
+        p.Play(Sound("se_03.wav", new ActEffect { Sound = SoundEffectType.FADE_IN }));
+        Host.Run(60);
+        Assert.InRange(a.volume, 0.2f, 0.3f);
     }
 
     [Fact]
@@ -60,6 +65,14 @@ public class AudioTests
         Assert.Equal("se_02", a.clip.name);
         e.PlayOnSelect();
         Assert.Equal("se_03", a.clip.name);
+
+        // With no player in the scene, Singleton adds one that plays.
+        Program.BuildScene();
+        Object.DestroyImmediate(Object.FindObjectOfType<AudioEffectPlayer>().gameObject);
+        StoryHandler.Singleton().LoadJson("{\"bgm_flag\":\"1\"}");
+        Host.Run(1);
+        AudioEffectPlayer.Singleton().PlayOnGo();
+        Assert.Equal("se_01", AudioEffectPlayer.Singleton().GetComponent<AudioSource>().clip.name);
     }
 
     [Fact]

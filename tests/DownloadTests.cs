@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Threading;
@@ -7,15 +8,19 @@ using Xunit;
 
 public class DownloadTests
 {
-    private static TinySoundDao.Response Fetch(string url)
+    // Executes each URL in turn on one dao and gives every report, waiting a little after the first.
+    private static List<TinySoundDao.Response> Fetch(params string[] urls)
     {
         Host.Reset();
-        File.Delete(Path.Combine(VLDeviceSetting.ContentsCacheFolder, Path.GetFileName(url)));
         TinySoundDao dao = new GameObject("TinySoundDao").AddComponent<TinySoundDao>();
-        TinySoundDao.Response r = null;
-        dao.OnDownloadComplete += x => r = x;
-        dao.Execute(url);
-        for (int i = 0; i < 500 && r == null; i++)
+        List<TinySoundDao.Response> r = new List<TinySoundDao.Response>();
+        dao.OnDownloadComplete += r.Add;
+        foreach (string url in urls)
+        {
+            File.Delete(Path.Combine(VLDeviceSetting.ContentsCacheFolder, Path.GetFileName(url)));
+            dao.Execute(url);
+        }
+        for (int i = 0; i < 500 && (r.Count == 0 || i % 20 != 0); i++)
         {
             Host.Run(1);
             Thread.Sleep(10);
@@ -26,13 +31,18 @@ public class DownloadTests
     [Fact]
     public void DownloadsASoundToTheCacheAndReportsAMissingOne()
     {
-        TinySoundDao.Response r = Fetch("file://" + Path.Combine(AppContext.BaseDirectory, "Resources", "se_01.wav"));
+        TinySoundDao.Response r = Assert.Single(Fetch("file://" + Path.Combine(AppContext.BaseDirectory, "Resources", "se_01.wav")));
         Assert.False(r.IsError, r.ErrorMessage);
         Assert.Equal("se_01.wav", r.Audio.name);
         Assert.True(File.Exists(Path.Combine(VLDeviceSetting.ContentsCacheFolder, "se_01.wav")));
 
-        r = Fetch("file:///no/such/dir/missing.wav");
+        r = Assert.Single(Fetch("file:///no/such/dir/missing.wav"));
         Assert.Equal("NOT DOWNLOAD: " + VLDeviceSetting.ContentsCacheFolder + "/missing.wav", r.ErrorMessage);
+
+        // A second Execute replaces the first: one report, for the second sound.
+        r = Assert.Single(Fetch("file://" + Path.Combine(AppContext.BaseDirectory, "Resources", "se_02.wav"),
+                                "file://" + Path.Combine(AppContext.BaseDirectory, "Resources", "se_03.wav")));
+        Assert.Equal("se_03.wav", r.Audio.name);
     }
 
     private static void Throw(int depth)

@@ -16,12 +16,12 @@ public class VGuiLabelTests
     [Fact]
     public void DrawsEachLetterOnTheGridAndWraps()
     {
-        // 20 wide letters on 24 high lines; a line wraps once the pen passes the width.
+        // 20 wide letters on 24 high lines; a line 100 wide holds 5 letters.
         GUI.Drawn[] d = Draw(new Rect(10, 0, 100, 100), "abcdefg\nh", TextAnchor.UpperLeft);
         Assert.Equal("abcdefgh", string.Concat(d.Select(x => x.Text)));
         Assert.Equal(new Rect(30, 0, 40, 48), d[1].Rect);
-        Assert.Equal((110f, 0f), (d[5].Rect.x, d[5].Rect.y));
-        Assert.Equal((10f, 24f), (d[6].Rect.x, d[6].Rect.y));
+        Assert.Equal((90f, 0f), (d[4].Rect.x, d[4].Rect.y));
+        Assert.Equal((30f, 24f), (d[6].Rect.x, d[6].Rect.y));
         Assert.Equal((10f, 48f), (d[7].Rect.x, d[7].Rect.y));
     }
 
