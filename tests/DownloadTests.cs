@@ -8,7 +8,7 @@ using Xunit;
 
 public class DownloadTests
 {
-    // Executes each URL in turn on one dao and gives every report, waiting a little after the first.
+    // Executes each URL in turn on one dao and gives every report, waiting 20 more frames after the first.
     private static List<TinySoundDao.Response> Fetch(params string[] urls)
     {
         Host.Reset();
@@ -20,10 +20,11 @@ public class DownloadTests
             File.Delete(Path.Combine(VLDeviceSetting.ContentsCacheFolder, Path.GetFileName(url)));
             dao.Execute(url);
         }
-        for (int i = 0; i < 500 && (r.Count == 0 || i % 20 != 0); i++)
+        for (int i = 0, after = 0; i < 500 && after < 20; i++)
         {
             Host.Run(1);
             Thread.Sleep(10);
+            if (r.Count > 0) after++;
         }
         return r;
     }
