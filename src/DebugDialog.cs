@@ -89,7 +89,7 @@ internal class DebugDialog : MonoBehaviour
 		guistyle.normal = guistylestate;
 		guistyle.wordWrap = true;
 		
-		int h2 = 0;
+		int y = 0;
 		
 		// The id fields are filled from the config once and then left editable; they are refilled
 		// only after the flags are cleared.
@@ -118,15 +118,13 @@ internal class DebugDialog : MonoBehaviour
 		
 		guistyle.fontSize = 25;
 		guistyle.alignment = TextAnchor.MiddleCenter;
-		string label1 = "NowGstoryTypeId: ";
-		GUI.Label(new Rect(0 , h2, 270, 40), label1, guistyle);
+		GUI.Label(new Rect(0 , y, 270, 40), "NowGstoryTypeId: ", guistyle);
 		
-		this.type = GUI.TextField(new Rect(280, h2, 160, 40), this.type, guistyle);
-		h2 += 40;
-		string label2 = "NowScenarioId: ";
-		GUI.Label(new Rect(0, h2, 270, 40), label2, guistyle);
+		this.type = GUI.TextField(new Rect(280, y, 160, 40), this.type, guistyle);
+		y += 40;
+		GUI.Label(new Rect(0, y, 270, 40), "NowScenarioId: ", guistyle);
 		
-		this.scenarioid = GUI.TextField(new Rect(280, h2, 160, 40), this.scenarioid, guistyle);
+		this.scenarioid = GUI.TextField(new Rect(280, y, 160, 40), this.scenarioid, guistyle);
 		// Reloads the story from the ids typed into the fields, unloading the current one first;
 		// the ids are put into the JSON as typed, with no escaping.
 		if (GUI.Button(new Rect(440, 0, 90, 80), "load", guistyle)) {
@@ -134,14 +132,14 @@ internal class DebugDialog : MonoBehaviour
 			h.LoadJson( "{\"gstory_type_id\":\"" + this.type + "\", \"scenario_id\":\"" + this.scenarioid + "\"}" ) ;
 		}
 		
-		h2 += 40;
+		y += 40;
 		guistyle.alignment = TextAnchor.UpperLeft;
 
 		// Mono メモリ使用量や総使用容量（プロファイルモードで動作時のみ機能）
-		GUI.Label(new Rect(0, h2, 270, 40), ShowMemoryByMono(), guistyle);
-		h2 += 40;
-		GUI.Label(new Rect(0, h2, 270, 40), ShowMemoryByTotal(), guistyle);
-		h2 += 40;
+		GUI.Label(new Rect(0, y, 270, 40), ShowMemoryByMono(), guistyle);
+		y += 40;
+		GUI.Label(new Rect(0, y, 270, 40), ShowMemoryByTotal(), guistyle);
+		y += 40;
 
 		score = string.Format("Now Score: {0}", score);
 		// int.MinValue means no score yet; the score shows "--" and the judge score row is left
@@ -149,24 +147,24 @@ internal class DebugDialog : MonoBehaviour
 		if (c.Score == int.MinValue) {
 			score = "Now Score: --" ;
 		}
-		GUI.Label(new Rect(0, h2, 270, 35), score, guistyle);
-		h2 += 35;
+		GUI.Label(new Rect(0, y, 270, 35), score, guistyle);
+		y += 35;
 		if (c.Score != int.MinValue){
 			branchscore = string.Format("JudgeScore: {0}", branchscore);
-			GUI.Label(new Rect(0, h2, 270, 35), branchscore, guistyle);
+			GUI.Label(new Rect(0, y, 270, 35), branchscore, guistyle);
 		}
 		
-		h2 += 35 ;
+		y += 35 ;
 		guistyle.alignment = TextAnchor.MiddleCenter;
 		if (!DebugWindowInfoOpen) {
-			if (GUI.Button(new Rect(0, h2, 100, 80), "info on", guistyle)) 
+			if (GUI.Button(new Rect(0, y, 100, 80), "info on", guistyle)) 
 			{
 				DebugWindowInfoOpen = true;
 			}
 		}
 		else
 		{
-			if (GUI.Button(new Rect(0, h2, 100, 80), "info off", guistyle)) 
+			if (GUI.Button(new Rect(0, y, 100, 80), "info off", guistyle)) 
 			{
 				DebugWindowInfoOpen = false;
 			}
@@ -206,12 +204,11 @@ internal class DebugDialog : MonoBehaviour
 		long mb = 1048576 ;
 
 		// Bytes are divided down to whole megabytes, so the percentage uses rounded values.
-		long monoUsed = (long)UnityEngine.Profiler.GetMonoUsedSize() / mb ;
-		long monoHeap = (long)UnityEngine.Profiler.GetMonoHeapSize() / mb ;
+		long monoUsed = UnityEngine.Profiler.GetMonoUsedSize() / mb ;
+		long monoHeap = UnityEngine.Profiler.GetMonoHeapSize() / mb ;
 
 		// A zero heap gives 0% instead of a division by zero.
-		string s = string.Format("Mono:{0}/{1} MB({2:f1}%)", monoUsed, monoHeap, (monoHeap > 0 ? (100f * monoUsed) / monoHeap : 0) ) ;
-		return s ;
+		return string.Format("Mono:{0}/{1} MB({2:f1}%)", monoUsed, monoHeap, (monoHeap > 0 ? (100f * monoUsed) / monoHeap : 0) ) ;
 	}
 	
 	// ----------------------------------------------------*/
@@ -222,11 +219,10 @@ internal class DebugDialog : MonoBehaviour
 	private string ShowMemoryByTotal(){
 		// MegaByte
 		long mb = 1048576 ;
-		long total = (long)UnityEngine.Profiler.GetTotalAllocatedMemory() / mb ;
+		long total = UnityEngine.Profiler.GetTotalAllocatedMemory() / mb ;
 		// systemMemorySize is already in megabytes, so it is not divided.
-		long total2 = (long)UnityEngine.SystemInfo.systemMemorySize ;
+		long systemMemory = UnityEngine.SystemInfo.systemMemorySize ;
 
-		string s = string.Format("Total:{0}/{1} MB({2:f1}%)", total, total2, (total2 > 0 ? (100f * total) / total2 : 0) ) ;
-		return s ;
+		return string.Format("Total:{0}/{1} MB({2:f1}%)", total, systemMemory, (systemMemory > 0 ? (100f * total) / systemMemory : 0) ) ;
 	}
 }
