@@ -45,8 +45,8 @@ internal class VGuiLabel
         }
 
         // NOTICE overwrite "alignment"
-        GUIStyle s2 = new GUIStyle(style);
-        s2.alignment = TextAnchor.UpperLeft;
+        GUIStyle letterStyle = new GUIStyle(style);
+        letterStyle.alignment = TextAnchor.UpperLeft;
 
         for (int i = 0; i < str.Length; i++) {
             char c = str[i];
@@ -61,7 +61,7 @@ internal class VGuiLabel
                 GUI.Label(new Rect(startLinePosX + letterPosX,
                                startLinePosY + (lineHeight * lineCount),
                                letterWidth * 2, lineHeight * 2),
-                          c.ToString(), s2);
+                          c.ToString(), letterStyle);
                 letterPosX += letterWidth;
 
                 // Wraps when the next letter would pass the width, so a line holds
@@ -99,24 +99,24 @@ internal class VGuiLabel
     public static string AddNewLine(Rect startRect, string input, GUIStyle style) {
         // Limit is in characters, assuming an average glyph is half the font size wide.
         float limit = startRect.width / style.fontSize * 2;
-        string[] lines = input.Split(' ');
+        string[] words = input.Split(' ');
         string output = string.Empty;
         // Starts at -1 so the first word's added separator space is not counted.
         float lineWidth = -1f;
 
-        foreach (string s in lines) {
-            if (limit > (lineWidth + s.Length + 1)) {
+        foreach (string word in words) {
+            if (limit > (lineWidth + word.Length + 1)) {
                 if (output.Length == 0 ||
                     output.EndsWith("\n")) {
-                    output = s;
-                    lineWidth = s.Length;
+                    output = word;
+                    lineWidth = word.Length;
                 } else {
-                    output = output + " " + s;
-                    lineWidth += s.Length + 1;
+                    output = output + " " + word;
+                    lineWidth += word.Length + 1;
                 }
             } else {
-                output = output + System.Environment.NewLine + s;
-                lineWidth = s.Length;
+                output = output + System.Environment.NewLine + word;
+                lineWidth = word.Length;
             }
         }
 
