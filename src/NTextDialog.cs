@@ -143,18 +143,18 @@ public class NTextDialog : MonoBehaviour {
         _FullText = t.Message;
         gameObject.SetActive(true);
 
-        bool isV = false;
+        bool isVibration = false;
         FontSize fs = FontSize.NORMAL;
         ActEffect eff = t.Search<ActEffect>() as ActEffect;
         if (eff != null) {
             // Only one effect applies: a shaking line keeps the normal size.
             if (eff.Text == TextEffectType.VIBRATION) {
-                isV = true;
+                isVibration = true;
             }else if (eff.Text == TextEffectType.BIG) {
                 fs = FontSize.BIG;
             }
         }
-        if (isV) {
+        if (isVibration) {
             StartCoroutine(Vibrating());
         }
         EnableBigText(fs);
