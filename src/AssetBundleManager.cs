@@ -69,10 +69,9 @@ internal class AssetBundleManager {
 	//
 	// apck パッケージのリクエストを送信
 	//
-	private void Request(object p)
+	private void Request(RequestItem item)
 	{
 		try {
-			RequestItem	item = p as RequestItem ;
 			if (item == null) return ;
 
 			WWW		www = new WWW(System.Uri.EscapeUriString( item.Url )) ;
