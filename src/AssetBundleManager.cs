@@ -74,12 +74,13 @@ internal class AssetBundleManager {
 		try {
 			if (item == null) return ;
 
-			WWW		www = new WWW(System.Uri.EscapeUriString( item.Url )) ;
+			// Disposed when the request ends, whichever way it ends.
+			using WWW	www = new WWW(System.Uri.EscapeUriString( item.Url )) ;
 			// The load ends on the engine's threads; the bundle is only there once it is done.
 			while (!www.isDone) { }
 
 			// エラーがあったら return
-			if (www.assetBundle == null) { www.Dispose() ; return ; }
+			if (www.assetBundle == null) return ;
 
 			// A duplicate package name keeps the bundle already stored and unloads the new one.
 			if (_Assets.ContainsKey( item.Package ) == false) {
@@ -88,7 +89,6 @@ internal class AssetBundleManager {
 			else {
 				www.assetBundle.Unload( false ) ;
 			}
-			www.Dispose() ;
 			Vapl4.Log.Singleton().Info = "AssetBundleManger.Request(): package=" + item.Package ;
 		}
 		catch (System.Exception ex) {
